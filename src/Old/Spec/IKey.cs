@@ -1,0 +1,18 @@
+namespace Configuration.Generator.Old.Spec
+{
+    /// <summary>
+    /// A feature key that unlocks settings for one spec id.
+    /// </summary>
+    public interface IKey
+    {
+        string Description { get; }
+
+        bool IsValid { get; }
+
+        string KeyString { get; }
+
+        string Name { get; }
+
+        int SpecId { get; }
+    }
+}

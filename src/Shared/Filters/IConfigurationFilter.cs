@@ -1,0 +1,36 @@
+using Log = log4net.LogManager;
+using System.Collections.Generic;
+using Configuration.Generator.Shared.XmlModels;
+using Configuration.Generator.Old.Spec;
+using Configuration.Generator.Shared.Services;
+using System;
+using Jalterex.Functional;
+using Configuration.Generator.Shared.Mappers;
+using Configuration.Generator.Shared.XmlParsers;
+using Configuration.Generator.Old;
+
+namespace Configuration.Generator.Shared.Filters
+{
+    /// <summary>
+    /// Trims hardware, software and configuration version sets.
+    /// </summary>
+    public interface IConfigurationFilter
+    {
+        /// <summary>
+        /// Changes the given hardwares in place, dropping spec ids that lack authorization.
+        /// </summary>
+        void RemoveUnauthorisedSpecIds(IEnumerable<Hardware> hardwares);
+        /// <summary>
+        /// Drops configuration versions lower than the given version and returns the rest as a new
+        /// collection.
+        /// </summary>
+        ICollection<ExistingConfigurationVersion> FilterLowerConfigurationVersions(IEnumerable<ExistingConfigurationVersion> configVersions,
+                                                                                   Version version);
+        ICollection<Software> RemoveDuplicateSoftwares(IEnumerable<Software> softwares);
+        /// <summary>
+        /// Although the parameter is named hardwares, it takes softwares and removes duplicate
+        /// hardwares inside them.
+        /// </summary>
+        void RemoveDuplicateHardwares(IEnumerable<Software> hardwares);
+    }
+}
