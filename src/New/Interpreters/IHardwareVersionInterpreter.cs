@@ -9,4 +9,9 @@ namespace Configuration.Generator.New.Interpreters
         /// </summary>
         IEnumerable<string> ParseHardwareVersions(string pattern);
     }
+
+    public class HardwareVersionInterpreter : IHardwareVersionInterpreter
+    {
+        public IEnumerable<string> ParseHardwareVersions(string pattern) => pattern.Split(',');
+    }
 }

@@ -15,4 +15,9 @@ namespace Configuration.Generator.Old.Spec
 
         int SpecId { get; }
     }
+
+    public record Key(string Name, string Description, int SpecId, string KeyString) : IKey
+    {
+        public bool IsValid => KeyVerifier.Verify(KeyString, SpecId);
+    }
 }

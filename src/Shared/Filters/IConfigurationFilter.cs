@@ -6,7 +6,6 @@ using Configuration.Generator.Shared.Services;
 using System;
 using Jalterex.Functional;
 using Configuration.Generator.Shared.Mappers;
-using Configuration.Generator.Shared.XmlParsers;
 using Configuration.Generator.Old;
 
 namespace Configuration.Generator.Shared.Filters
@@ -32,5 +31,29 @@ namespace Configuration.Generator.Shared.Filters
         /// hardwares inside them.
         /// </summary>
         void RemoveDuplicateHardwares(IEnumerable<Software> hardwares);
+    }
+
+    public class ConfigurationFilter(IExtensionsService extensionsService) : IConfigurationFilter
+    {
+        public void RemoveUnauthorisedSpecIds(IEnumerable<Hardware> hardwares)
+        {
+            foreach (var hardware in hardwares)
+            {
+                hardware.Specs.RemoveAll(spec => extensionsService.CanUse(spec.Id) == null);
+            }
+        }
+
+        public ICollection<ExistingConfigurationVersion> FilterLowerConfigurationVersions(IEnumerable<ExistingConfigurationVersion> configVersions,
+                                                                                          Version version) => configVersions.Where(configVersion => configVersion.Version >= version).ToList();
+
+        public ICollection<Software> RemoveDuplicateSoftwares(IEnumerable<Software> softwares) => softwares.DistinctBy(software => software.Version).ToList();
+
+        public void RemoveDuplicateHardwares(IEnumerable<Software> hardwares)
+        {
+            foreach (var software in hardwares)
+            {
+                software.Hardwares = software.Hardwares.DistinctBy(hardware => hardware.Version).ToList();
+            }
+        }
     }
 }

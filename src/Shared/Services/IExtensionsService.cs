@@ -19,4 +19,15 @@ namespace Configuration.Generator.Shared.Services
         bool Register(Key newKey);
         bool RemoveKey(Key key);
     }
+
+    public class ExtensionsService : IExtensionsService
+    {
+        public Dictionary<int, Key> Keys { get; } = new();
+
+        public Key CanUse(int specId) => Keys.GetValueOrDefault(specId);
+
+        public bool Register(Key newKey) => newKey.IsValid && Keys.TryAdd(newKey.SpecId, newKey);
+
+        public bool RemoveKey(Key key) => Keys.Remove(key.SpecId);
+    }
 }
