@@ -27,10 +27,9 @@ namespace Configuration.Generator.Shared.Filters
                                                                                    Version version);
         ICollection<Software> RemoveDuplicateSoftwares(IEnumerable<Software> softwares);
         /// <summary>
-        /// Although the parameter is named hardwares, it takes softwares and removes duplicate
-        /// hardwares inside them.
+        /// Removes duplicate hardwares inside the given softwares.
         /// </summary>
-        void RemoveDuplicateHardwares(IEnumerable<Software> hardwares);
+        void RemoveDuplicateHardwares(IEnumerable<Software> softwares);
     }
 
     public class ConfigurationFilter(IExtensionsService extensionsService) : IConfigurationFilter
@@ -48,9 +47,9 @@ namespace Configuration.Generator.Shared.Filters
 
         public ICollection<Software> RemoveDuplicateSoftwares(IEnumerable<Software> softwares) => softwares.DistinctBy(software => software.Version).ToList();
 
-        public void RemoveDuplicateHardwares(IEnumerable<Software> hardwares)
+        public void RemoveDuplicateHardwares(IEnumerable<Software> softwares)
         {
-            foreach (var software in hardwares)
+            foreach (var software in softwares)
             {
                 software.Hardwares = software.Hardwares.DistinctBy(hardware => hardware.Version).ToList();
             }
